@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no data or behaviour.
+/// </summary>
+public class InputSetting : MonoBehaviour
+{
+}
