@@ -36,12 +36,16 @@ public class PlayerStatus : Status
     {
         base.UpdateMethode();
         // The timer is floored at 0 and counts down at 1.5 times real time, so timeForRegen 3
-        // lasts 2 seconds.
+        // lasts 2 seconds; once it has run out, a living player regenerates.
         if (timeForRegenDelta <= 0)
         {
             timeForRegenDelta = 0;
+            if (!isDead)
+            {
+                Regeneration();
+            }
         }
-        // Caps health that HealthSelf can push past maxHealth.
+        // Caps health that HealthSelf and Regeneration can push past maxHealth.
         if (health >= maxHealth)
         {
             health = maxHealth;
