@@ -41,7 +41,7 @@ public class FileManager : MonoBehaviour
         }
         catch (Exception e)
         {
-            Debug.LogError(string.Format("Failed to write to {0} with exception {1}", fullPath, e));
+            Debug.LogError(string.Format("Failed to read from {0} with exception {1}", fullPath, e));
         }
 
         result = "";
