@@ -260,7 +260,7 @@ namespace UnityEngine
                 }
                 bool entering = !playing.TryGetValue(state.Key, out float time);
                 time = entering ? 0 : time + Time.deltaTime;
-                bool looped = !entering && time >= state.Value.length;
+                bool looped = !entering && time >= state.Value.length - 1e-4f;
                 playing[state.Key] = looped ? time - state.Value.length : time;
                 if (entering || looped)
                 {

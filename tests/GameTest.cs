@@ -57,17 +57,20 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
+    // Without the wave, its soldiers are gone before they act.
     protected static void LoadStage(bool withWave = true)
     {
-        LoadScene("Stage1", () => Menu.loadMission("Stage1"));
-        if (!withWave)
+        Menu.loadMission("Stage1");
+        while (SceneManager.GetActiveScene().name != "Stage1")
         {
-            foreach (GameObject enemy in Wave)
-            {
-                Object.Destroy(enemy);
-            }
             Engine.Step();
         }
+        foreach (GameObject enemy in withWave ? new GameObject[0] : Wave)
+        {
+            enemy.SetActive(false);
+            Object.Destroy(enemy);
+        }
+        LoadScene("Stage1", () => { });
     }
 
     protected static void Hold(string action, object value) => InputSystem.Perform(action, value);
