@@ -38,7 +38,7 @@ public static class Program
         inventory.SelectSecondaryTypeOfWeapon(0);
         inventory.selectSecondary(0);
         Engine.Step();
-        Say($"Inventory: {Panels()}; primary {inventory.PrimaryWeaponName.text} ({inventory.PrimaryWeaponImage.sprite}), secondary {inventory.SecondaryWeaponName.text} ({inventory.SecondaryWeaponImage.sprite})");
+        Say($"Inventory: {Panels()}; primary {inventory.PrimaryWeaponName.text} ({inventory.PrimaryWeaponImage.sprite.name}), secondary {inventory.SecondaryWeaponName.text} ({inventory.SecondaryWeaponImage.sprite.name})");
 
         menu.SettingsButton();
         Engine.Step();
@@ -76,16 +76,10 @@ public static class Program
             {
                 Hud();
             }
-            if (Game.Player.GetComponent<PlayerShoot>().Magazine == 0)
-            {
-                Hud();
-                Game.Press("Reload");
-                Engine.Step();
-                Say("Reloaded");
-                Hud();
-            }
         }
+        Game.Press("Reload");
         Engine.Step();
+        Say("Reloaded");
         Hud();
 
         for (GameObject intel = GameObject.Find("Intel(Clone)"); intel != null; intel = GameObject.Find("Intel(Clone)"))
@@ -154,6 +148,6 @@ public static class Program
         PlayerUI ui = Game.Player.GetComponent<PlayerUI>();
         StageMissionsManager missions = Game.Find<StageMissionsManager>("Missions");
         string tasks = string.Join(" ", missions.TasksUI.Select(t => (t.transform.GetChild(0).GetChild(0).gameObject.activeSelf ? "[x] " : "[ ] ") + t.transform.Find("Description").GetComponent<UnityEngine.UI.Text>().text));
-        Say($"HUD: magazine {ui.Magazine.text}, ammo {ui.Ammos.text}, weapon {ui.weaponName.text} ({ui.weaponIcon.sprite}), health {ui.health.fillAmount:P0}, prompt {(ui.interactionText.gameObject.activeSelf ? ui.interactionText.text : "-")}; tasks {tasks}");
+        Say($"HUD: magazine {ui.Magazine.text}, ammo {ui.Ammos.text}, weapon {ui.weaponName.text} ({ui.weaponIcon.sprite.name}), health {ui.health.fillAmount:P0}, prompt {(ui.interactionText.gameObject.activeSelf ? ui.interactionText.text : "-")}; tasks {tasks}");
     }
 }

@@ -60,8 +60,7 @@ namespace UnityEngine
     public enum QueryTriggerInteraction
     {
         UseGlobal,
-        Ignore,
-        Collide
+        Ignore
     }
 
     public class Rigidbody : Component
@@ -98,14 +97,12 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
         public Vector3 normal;
-        public float distance;
         public Collider collider;
         public Transform transform => (collider.attachedRigidbody ?? (Component)collider).transform;
     }
@@ -144,8 +141,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
+        const int DefaultRaycastLayers = ~(1 << 2);
+        const int AllLayers = ~0;
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         // Pairs that touched in the last step; true for a trigger pair.
         internal static readonly Dictionary<(Collider, Collider), bool> pairs = new Dictionary<(Collider, Collider), bool>();
@@ -233,7 +230,7 @@ namespace UnityEngine
                 {
                     Vector3 normal = Vector3.zero;
                     normal[axis] = -Math.Sign(dir[axis]);
-                    hitInfo = new RaycastHit { point = origin + dir * enter, normal = normal, distance = enter, collider = c };
+                    hitInfo = new RaycastHit { point = origin + dir * enter, normal = normal, collider = c };
                     nearest = enter;
                 }
             }
@@ -307,8 +304,8 @@ namespace UnityEngine
                     }
                     else if (!pairs.ContainsKey((a, b)))
                     {
-                        a.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-                        b.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+                        a.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject });
+                        b.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject });
                     }
                 }
             }

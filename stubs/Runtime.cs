@@ -179,11 +179,10 @@ namespace UnityEngine
         float playedTime = -1;
 
         public bool isStopped => playedTime < 0;
-        public int particleCount { get; private set; }
 
         public void Emit(int count)
         {
-            particleCount += count;
+            // Nothing is drawn.
         }
 
         internal void Play()

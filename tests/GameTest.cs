@@ -50,7 +50,7 @@ public abstract class GameTest : IDisposable
     protected static void LoadScene(string name, Action load)
     {
         load();
-        while (SceneManager.GetActiveScene().name != name || LevelLoader.instance.loadingScreen.activeSelf)
+        for (int frame = 0; frame < 20 && (SceneManager.GetActiveScene().name != name || LevelLoader.instance.loadingScreen.activeSelf); frame++)
         {
             Engine.Step();
         }
@@ -61,7 +61,7 @@ public abstract class GameTest : IDisposable
     protected static void LoadStage(bool withWave = true)
     {
         Menu.loadMission("Stage1");
-        while (SceneManager.GetActiveScene().name != "Stage1")
+        for (int frame = 0; frame < 20 && SceneManager.GetActiveScene().name != "Stage1"; frame++)
         {
             Engine.Step();
         }
