@@ -29,7 +29,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            foreach (MonoBehaviour b in Engine.Live<MonoBehaviour>())
+            foreach (MonoBehaviour b in Engine.Live<MonoBehaviour>().FindAll(b => b.awoken))
             {
                 Engine.Send(b, "OnApplicationQuit");
             }
