@@ -43,13 +43,20 @@ public class StageTests : GameTest
         Engine.Step();
         Vector3 lastSeen = enemy.playerOldPosition;
         Player.GetComponent<Rigidbody>().position = new Vector3(20, 0, -30);
+        distance = (enemy.transform.position - lastSeen).magnitude;
         Engine.Step(10);
         Assert.False(enemy.playerSeen || enemy.isFiring || enemy.oldPositionVerified);
         Assert.Equal(lastSeen, enemy.playerOldPosition);
+        Assert.True((enemy.transform.position - lastSeen).magnitude < distance - 0.5f);
 
         enemy.oldPositionVerified = true;
         Engine.Step();
-        Assert.InRange((enemy.walkPoint - enemy.transform.position).magnitude, 0.01f, 7.1f);
+        Vector3 walkPoint = enemy.walkPoint;
+        distance = (walkPoint - enemy.transform.position).magnitude;
+        Assert.InRange(distance, 2, 7.1f);
+        Engine.Step(5);
+        Assert.Equal(walkPoint, enemy.walkPoint);
+        Assert.True((walkPoint - enemy.transform.position).magnitude < distance - 0.2f);
     }
 
     [Fact]
