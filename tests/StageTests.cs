@@ -41,13 +41,12 @@ public class StageTests : GameTest
         wall.transform.position = new Vector3(0, 1, -20);
         wall.AddComponent<BoxCollider>().size = new Vector3(100, 10, 1);
         Engine.Step();
-        Vector3 lastSeen = enemy.playerOldPosition;
-        Player.GetComponent<Rigidbody>().position = new Vector3(20, 0, -30);
-        distance = (enemy.transform.position - lastSeen).magnitude;
+        Vector3 shotFrom = new Vector3(20, 0, 10);
+        enemy.GetComponent<EnemyStatus>().Takedamages(1, shotFrom);
+        distance = (enemy.transform.position - shotFrom).magnitude;
         Engine.Step(10);
         Assert.False(enemy.playerSeen || enemy.isFiring || enemy.oldPositionVerified);
-        Assert.Equal(lastSeen, enemy.playerOldPosition);
-        Assert.True((enemy.transform.position - lastSeen).magnitude < distance - 0.5f);
+        Assert.True((enemy.transform.position - shotFrom).magnitude < distance - 0.5f);
 
         enemy.oldPositionVerified = true;
         Engine.Step();
