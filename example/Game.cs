@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityStandardAssets.Effects;
 
 /// <summary>
 /// The host's part: the game's assets and its two scenes, MainMenu and Stage1, built in code as
