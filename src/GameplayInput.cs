@@ -71,7 +71,8 @@ public class GameplayInput : MonoBehaviour
 
     public bool OnFire()
     {
-        return controls.Gameplay.Fire.ReadValue<bool>();
+        // A button's value is a float, above 0 while pressed.
+        return controls.Gameplay.Fire.ReadValue<float>() > 0;
     }
 
     /// <summary>

@@ -43,10 +43,10 @@ public class PlayerRotation : MonoBehaviour
         float _xRotation = inputs.rotation.y;
         //calcultate the rotation vector and heaserotation
         rotationSpeed = (shootScript.isAiming) ? scopeSpeed : lookSpeed;
-        // The look delta is scaled by speed but not by time, so each FixedUpdate reapplies the
-        // latest Update delta.
-        rotation = new Vector3(0, _yRotation, 0) * rotationSpeed;
-        headRotation = _xRotation * rotationSpeed;
+        // The look delta is scaled by speed but not by time; each Update's delta adds up until the
+        // next FixedUpdate applies it once.
+        rotation += new Vector3(0, _yRotation, 0) * rotationSpeed;
+        headRotation += _xRotation * rotationSpeed;
     }
     private void FixedUpdate()
     {
@@ -65,11 +65,13 @@ public class PlayerRotation : MonoBehaviour
         // inverted when written to the neck.
         currentHeadRotation = Mathf.Clamp(currentHeadRotation, -headRotationLimit, headRotationLimit);
         Neck.localEulerAngles = new Vector3(-currentHeadRotation, 0, 0);
+        rotation = Vector3.zero;
+        headRotation = 0;
     }
 
     /// <summary>
     /// Recoil raises pitch by the full amount and adds a random yaw between -recoil and recoil,
-    /// which stays in rotation until the next Update overwrites it.
+    /// which the next FixedUpdate applies.
     /// </summary>
     public void ShootRecoil(float recoil)
     {

@@ -52,13 +52,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Host side: runs frames as Unity's player loop does.
+        /// Host side: runs frames as Unity's player loop does, each lasting frameTime seconds.
         /// </summary>
-        public static void Step(int frames = 1)
+        public static void Step(int frames = 1, float frameTime = 0.02f)
         {
             for (int f = 0; f < frames && Application.isPlaying; f++)
             {
-                Time.NextFrame();
+                Time.NextFrame(frameTime);
                 foreach (MonoBehaviour b in Live<MonoBehaviour>())
                 {
                     if (b.awoken && !b.started && b.isActiveAndEnabled && !b.destroyed)
@@ -67,7 +67,7 @@ namespace UnityEngine
                         Send(b, "Start");
                     }
                 }
-                if (Time.timeScale > 0)
+                while (Time.NextFixedStep())
                 {
                     Call("FixedUpdate");
                     Physics.Step();
@@ -422,11 +422,25 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
 
-        internal static void NextFrame()
+        static float fixedTime;
+
+        internal static void NextFrame(float frameTime)
         {
             frameCount++;
-            deltaTime = fixedDeltaTime * timeScale;
+            deltaTime = frameTime * timeScale;
             time += deltaTime;
+        }
+
+        // As in Unity, fixed steps run as many times as the scaled time has advanced by them: none,
+        // one or several in a frame.
+        internal static bool NextFixedStep()
+        {
+            if (fixedTime + fixedDeltaTime > time + 0.0001f)
+            {
+                return false;
+            }
+            fixedTime += fixedDeltaTime;
+            return true;
         }
 
         internal static void Reset()
@@ -434,6 +448,7 @@ namespace UnityEngine
             timeScale = 1f;
             deltaTime = 0;
             time = 0;
+            fixedTime = 0;
             frameCount = 0;
         }
     }

@@ -47,7 +47,15 @@ namespace UnityEngine.InputSystem
             enabledActions.Remove(this);
         }
 
-        public T ReadValue<T>() => value is T t ? t : default;
+        // As in Unity, reading a value of another type than the control's throws.
+        public T ReadValue<T>()
+        {
+            if (value != null && !(value is T))
+            {
+                throw new InvalidOperationException($"Cannot read value of type '{typeof(T).Name}' from action '{name}' (value type '{value.GetType().Name}')");
+            }
+            return value is T t ? t : default;
+        }
 
         internal void Perform(object newValue)
         {
@@ -75,6 +83,11 @@ namespace UnityEngine.InputSystem
         /// </summary>
         public static void Perform(string actionName, object value)
         {
+            // A button's value is a float, as in Unity: 1 while pressed.
+            if (value is bool pressed)
+            {
+                value = pressed ? 1f : 0f;
+            }
             foreach (InputAction action in enabledActions())
             {
                 if (action.name == actionName)

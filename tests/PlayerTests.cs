@@ -74,6 +74,19 @@ public class PlayerTests : GameTest
         Engine.Step();
         Assert.Equal(35, Player.transform.rotation.eulerAngles.y, 1);
         Assert.Equal(15, Pitch, 1);
+
+        // Each frame's look turns the view once, whether frames are shorter or longer than the
+        // physics step.
+        Hold("Rotation", new Vector2(2, 0));
+        Engine.Step(8, 0.01f);
+        Hold("Rotation", Vector2.zero);
+        Engine.Step();
+        Assert.Equal(43, Player.transform.rotation.eulerAngles.y, 1);
+        Hold("Rotation", new Vector2(2, 0));
+        Engine.Step(2, 0.06f);
+        Hold("Rotation", Vector2.zero);
+        Engine.Step();
+        Assert.Equal(45, Player.transform.rotation.eulerAngles.y, 1);
     }
 
     [Fact]
