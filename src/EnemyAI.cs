@@ -168,7 +168,7 @@ public class EnemyAI : MonoBehaviour
         float randomX = Random.Range(-walkPointRange, walkPointRange);
         walkPoint = new Vector3(transform.position.x + randomX, transform.position.y, transform.position.z + randomZ);
         Debug.DrawRay(walkPoint + (Vector3.up * 0.5f), -transform.up, Color.red, 2f);
-        if (NavMesh.SamplePosition(walkPoint, out NavMeshHit hit, 5, 0))
+        if (NavMesh.SamplePosition(walkPoint, out NavMeshHit hit, 5, NavMesh.AllAreas))
             walkPoint = hit.position;
         NavMeshPath path = new NavMeshPath();
         // If no path is found, walkPointSet stays false and the search repeats next frame.

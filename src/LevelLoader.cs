@@ -61,9 +61,8 @@ public class LevelLoader : MonoBehaviour
             // Async progress stops at 0.9 until activation, so it is scaled to 0–1; 0.45 gives
             // 0.5.
             float progress = Mathf.Clamp01(operation.progress / .9f);
-            // Rounding leaves only 0 or 1, so the text shows 0% or 100%.
-            progress = Mathf.RoundToInt(progress);
-            progressText.text = (progress * 100).ToString() + "%";
+            // The text shows whole percents.
+            progressText.text = Mathf.RoundToInt(progress * 100).ToString() + "%";
 
             loadingBar.value = progress;
             yield return null;

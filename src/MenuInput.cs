@@ -28,6 +28,11 @@ public class MenuInput : MonoBehaviour
         controls.Enable();
     }
 
+    private void OnDisable()
+    {
+        controls.Disable();
+    }
+
     // Update is called once per frame
     private void Update()
     {

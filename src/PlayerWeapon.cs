@@ -109,7 +109,7 @@ public class PlayerWeapon : MonoBehaviour
         currentWeapon.gameObject.layer = LayerMask.NameToLayer("WeaponFX");
         if (secondaryWeapon != null)
         {
-            secondaryWeapon.gameObject.layer = 6;
+            secondaryWeapon.gameObject.layer = LayerMask.NameToLayer("WeaponFX");
         }
     }
 

@@ -48,7 +48,7 @@ public class MenuTests : GameTest
             shown += loader.progressText.text + " ";
             Engine.Step();
         }
-        Assert.Equal("0% 0% 0% 100% ", shown);
+        Assert.Equal("0% 0% 33% 67% ", shown);
         Assert.Equal(1, loader.loadingBar.value);
         Engine.Step(2);
         Assert.False(loader.loadingScreen.activeSelf);
