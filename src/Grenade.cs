@@ -26,18 +26,18 @@ public class Grenade : MonoBehaviour
         }
         if (explosionPack.activeInHierarchy)
         {
-            int _x = 0;
+            int stoppedParticles = 0;
             visual.SetActive(false);
             GetComponent<Rigidbody>().isKinematic = true;
             for (int i = 0; i < particles.Length; i++)
             {
                 if (particles[i].isStopped)
                 {
-                    _x++;
+                    stoppedParticles++;
                 }
             }
             // An empty particles array destroys the grenade on the first exploding frame.
-            if(_x >= particles.Length)
+            if(stoppedParticles >= particles.Length)
             {
                 Destroy(gameObject);
             }
