@@ -169,9 +169,7 @@ public class PlayerWeapon : MonoBehaviour
         {
             Destroy(weaponHolder.GetChild(0).gameObject);
         }
-        GameObject _x1 = Inventory.Instance.WeaponsSet[0];
-        GameObject _x2 = Inventory.Instance.WeaponsSet[1];
-        primaryWeapon = Instantiate(_x1, weaponHolder);
-        secondaryWeapon = Instantiate(_x2, weaponHolder);
+        primaryWeapon = Instantiate(Inventory.Instance.WeaponsSet[0], weaponHolder);
+        secondaryWeapon = Instantiate(Inventory.Instance.WeaponsSet[1], weaponHolder);
     }
 }
