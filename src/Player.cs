@@ -18,12 +18,12 @@ public class Player : MonoBehaviour
         // Any active object tagged MenuUI freezes the controls. The check runs every frame, so
         // they come back once it is gone.
         if (GameObject.FindGameObjectWithTag("MenuUI"))
-            DisableBehavoiurs();
+            DisableBehaviours();
         else
-            EnableBehavoiurs();
+            EnableBehaviours();
     }
 
-    private void DisableBehavoiurs()
+    private void DisableBehaviours()
     {
         for (int i = 0; i < behavioursToDisable.Length; i++)
         {
@@ -34,7 +34,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    private void EnableBehavoiurs()
+    private void EnableBehaviours()
     {
         for (int i = 0; i < behavioursToDisable.Length; i++)
         {
