@@ -87,7 +87,7 @@ public class PlayerShoot : MonoBehaviour
         {
             if (i < healingItems)
             {
-                healingIcons[i].SetActive(true); ;
+                healingIcons[i].SetActive(true);
             }
             else
             {

@@ -31,7 +31,7 @@ public class PlayerUI : MonoBehaviour
         health = GameObject.Find("HealthUI").GetComponent<Image>();
         shootScript = GetComponent<PlayerShoot>();
         status = GetComponent<Status>();
-        scopeUI.enabled = false; ;
+        scopeUI.enabled = false;
 
     }
 
