@@ -21,7 +21,7 @@ public class EnemySpawner : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        for (int i=0; i < enemies.ToArray().Length; i++)
+        for (int i=0; i < enemies.Count; i++)
         {
             if(enemies[i] == null)
             {
@@ -30,7 +30,7 @@ public class EnemySpawner : MonoBehaviour
                 enemies.Remove(enemies[i]);
             }
         }
-        if (enemies.ToArray().Length == 0)
+        if (enemies.Count == 0)
         {
             Spawn();
         }

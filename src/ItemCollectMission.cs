@@ -24,7 +24,7 @@ public class ItemCollectMission : Mission
     private void Update()
     {
         //si il y a plus d'item a recolter alors l'objectif est accompli
-        for (int i = 0; i < collectables.ToArray().Length; i++)
+        for (int i = 0; i < collectables.Count; i++)
         {
             if (collectables[i] == null)
             {
@@ -33,7 +33,7 @@ public class ItemCollectMission : Mission
                 collectables.Remove(collectables[i]);
             }
         }
-        allCollectableTaken = collectables.ToArray().Length == 0;
+        allCollectableTaken = collectables.Count == 0;
 
         // Checked against objectifClear so completion fires once.
         if (allCollectableTaken && !objectifClear)

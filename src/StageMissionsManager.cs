@@ -86,7 +86,7 @@ public class StageMissionsManager : MonoBehaviour
     /// </summary>
     private void UIUpdate()
     {
-        for (int i = 0; i < TasksUI.ToArray().Length; i++)
+        for (int i = 0; i < TasksUI.Count; i++)
         {
             // Each task UI needs a first child holding "Check" and a direct child "Description"
             // with a Text.

@@ -25,12 +25,12 @@ public class WaveEliminationMission : Mission
 
     private void Update()
     {
-        for (int i = 0; i < targets.ToArray().Length; i++)
+        for (int i = 0; i < targets.Count; i++)
         {
             if (targets[i] == null) targets.Remove(targets[i]);
         }
 
-        waveClear = targets.ToArray().Length == 0;
+        waveClear = targets.Count == 0;
 
         if (waveClear && !objectifClear) ObjectAccomplish();
     }
