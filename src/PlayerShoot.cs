@@ -223,14 +223,13 @@ public class PlayerShoot : MonoBehaviour
                 hit.collider.GetComponent<EnemyStatus>().Takedamages(currentWeapon.damage, transform.position);
             }    
             Instantiate(propsImpact, hit.point, Quaternion.LookRotation(hit.normal)).Emit(1);
-        if (hit.collider.GetComponent<Rigidbody>())
-        {
-            // Push grows with damage: 100 damage gives 25 * 100 / 100 / 4 = 6.25 impulse.
-            hit.collider.GetComponent<Rigidbody>().AddForce(-hit.normal * (25f * currentWeapon.damage/100f/4), ForceMode.Impulse);
+            if (hit.collider.GetComponent<Rigidbody>())
+            {
+                // Push grows with damage: 100 damage gives 25 * 100 / 100 / 4 = 6.25 impulse.
+                hit.collider.GetComponent<Rigidbody>().AddForce(-hit.normal * (25f * currentWeapon.damage/100f/4), ForceMode.Impulse);
+            }
         }
-
     }
-}
     public void SpawnGrenade()
     {
         // The grenade is parented to Holder so it follows the hand until thrown.
