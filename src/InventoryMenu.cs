@@ -95,13 +95,13 @@ public class InventoryMenu : MonoBehaviour
     /// Keeps exactly one button non-interactable: the previously disabled one is re-enabled before
     /// the new one is disabled.
     /// </summary>
-    public void Disabler(GameObject Object)
+    public void Disabler(GameObject button)
     {
-        if (Object != objectDisable && objectDisable != null)
+        if (button != objectDisable && objectDisable != null)
         {
             objectDisable.GetComponent<Button>().interactable = true;
         }
-        Object.GetComponent<Button>().interactable = false;
-        objectDisable = Object;
+        button.GetComponent<Button>().interactable = false;
+        objectDisable = button;
     }
 }
